@@ -41,8 +41,8 @@ public class CustomCamHandheldEffect : MonoBehaviour
             RefreshRandomPoint();
         }
 
-        _cinemachineBasicMultiChannelPerlin.PivotOffset.x = Mathf.Lerp(_cinemachineBasicMultiChannelPerlin.PivotOffset.x, rndX, frequency);
-        _cinemachineBasicMultiChannelPerlin.PivotOffset.y = Mathf.Lerp(_cinemachineBasicMultiChannelPerlin.PivotOffset.y, rndY, frequency);
+        _cinemachineBasicMultiChannelPerlin.PivotOffset.x = Mathf.Lerp(_cinemachineBasicMultiChannelPerlin.PivotOffset.x, rndX, lerpSpeed);
+        _cinemachineBasicMultiChannelPerlin.PivotOffset.y = Mathf.Lerp(_cinemachineBasicMultiChannelPerlin.PivotOffset.y, rndY, lerpSpeed);
     }
     
     /// <summary>

@@ -2,7 +2,9 @@ using UnityEngine;
 
 public class DeleteEvent : MonoBehaviour{
     /// <summary>
-    /// Calling this changes nothing; the body is empty.
+    /// Called when the pop-up's exit animation ends; removes the pop-up.
     /// </summary>
-    public void DestroyEvent(){ }
+    public void DestroyEvent(){
+        Destroy(gameObject);
+    }
 }

@@ -39,9 +39,9 @@ namespace UI
             titleText.text = _randomEvent.eventTitle;
             acceptButton.GetComponentInChildren<TextMeshProUGUI>().text = _randomEvent.yesButtonText;
 
-            // Only good events offer a decline button; for all other types it is hidden, so only
+            // Only ChoiceYesNo events offer a decline button; for Okay events it is hidden, so only
             // accept can be pressed.
-            if (_randomEvent.eventType == RandomEvent.EventType.Good)
+            if (_randomEvent.eventType == RandomEventType.ChoiceYesNo)
             {
                 declineButton.GetComponentInChildren<TextMeshProUGUI>().text = _randomEvent.declineButtonText;
             }
