@@ -69,7 +69,10 @@ namespace UnityEngine
             foreach (var invoke in invokes.ToList().Where(invoke => invoke.at <= Time.time))
             {
                 invokes.Remove(invoke);
-                Call(invoke.owner, invoke.method);
+                if (invoke.owner != null)
+                {
+                    Call(invoke.owner, invoke.method);
+                }
             }
             foreach (var timed in timedDestroys.ToList().Where(timed => timed.at <= Time.time))
             {
