@@ -107,7 +107,9 @@ namespace Example
             camera.Add<CustomCamHandheldEffect>(("minX", -0.5f), ("maxX", 0.5f), ("minY", -0.5f), ("maxY", 0.5f),
                 ("lerpSpeed", 0.05f), ("frequency", 1f));
 
-            Node("Confetti").Add<DeleteParticles>(("timeToDestroy", 3f));
+            var confetti = Node("Confetti");
+            confetti.Add<SpriteRenderer>();
+            confetti.Add<DeleteParticles>(("timeToDestroy", 3f));
             Node("Transitioner").Add<SceneTransitioner>();
         }
 

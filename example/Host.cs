@@ -109,7 +109,7 @@ namespace Example
 
         /// <summary>
         /// Runs frames of 1/30 s for the given game time and reports what changed: a value by its
-        /// last state, triggers, sounds and objects shown or hidden each time they happen.
+        /// last state, triggers, sounds and objects shown, hidden or removed each time they happen.
         /// </summary>
         public string Pass(float seconds)
         {
@@ -121,26 +121,25 @@ namespace Example
                 Engine.Step(FrameStep);
                 foreach (var change in screen.Changes())
                 {
+                    EndAnimation(change.Animator, change.Trigger);
                     if (change.Key != null && lineOf.TryGetValue(change.Key, out var at))
                     {
                         lines[at] = change.Line;
-                        continue;
                     }
-                    if (change.Key != null)
-                    {
-                        lineOf[change.Key] = lines.Count;
-                    }
-                    else if (lines.Count > 0 && (lines[^1] == change.Line || lines[^1].StartsWith(change.Line + " (x")))
+                    else if (change.Key == null && lines.Count > 0 && (lines[^1] == change.Line || lines[^1].StartsWith(change.Line + " (x")))
                     {
                         // The same event again: counted, not repeated.
-                        repeats++;
-                        lines[^1] = $"{change.Line} (x{repeats})";
-                        EndAnimation(change.Animator, change.Trigger);
-                        continue;
+                        lines[^1] = $"{change.Line} (x{++repeats})";
                     }
-                    repeats = 1;
-                    lines.Add(change.Line);
-                    EndAnimation(change.Animator, change.Trigger);
+                    else
+                    {
+                        if (change.Key != null)
+                        {
+                            lineOf[change.Key] = lines.Count;
+                        }
+                        repeats = 1;
+                        lines.Add(change.Line);
+                    }
                 }
             }
             return string.Join(Environment.NewLine, lines);

@@ -74,6 +74,13 @@ namespace Example
                         break;
                 }
             }
+            foreach (var (key, (label, _)) in _shown)
+            {
+                if (key is GameObject gone && gone == null && gone.transform.parent == null)
+                {
+                    changes.Add(new Change(null, $"{label}: removed"));
+                }
+            }
             _shown = now;
             return changes;
         }

@@ -168,8 +168,8 @@ namespace Tests
         public void ParticlesGoAwayAfterTheirTime()
         {
             var host = Play.Game();
-            Assert.NotNull(Play.Find<DeleteParticles>());
-            host.Run("wait 2");
+            Assert.Contains("Confetti: picture", host.Look());
+            Assert.Contains("Confetti: removed", host.Run("wait 2"));
             Assert.Null(Play.Find<DeleteParticles>());
         }
 
