@@ -93,7 +93,7 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (var component in Subtree(go, false).SelectMany(each => each.components).ToList())
+            foreach (var component in Subtree(go).SelectMany(each => each.components).ToList())
             {
                 if (component.awoken || component.destroyed)
                 {
@@ -108,26 +108,26 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>go and all below it, depth first; without inactive, hidden objects are left out.</summary>
-        internal static IEnumerable<GameObject> Subtree(GameObject go, bool inactive)
+        /// <summary>go and all below it that are shown, depth first.</summary>
+        internal static IEnumerable<GameObject> Subtree(GameObject go)
         {
-            if (!inactive && !go.activeInHierarchy)
+            if (!go.activeInHierarchy)
             {
                 yield break;
             }
             yield return go;
             foreach (var child in go.transform.children.ToList())
             {
-                foreach (var each in Subtree(child.gameObject, inactive))
+                foreach (var each in Subtree(child.gameObject))
                 {
                     yield return each;
                 }
             }
         }
 
-        internal static IEnumerable<T> Live<T>(bool inactive = false)
+        internal static IEnumerable<T> Live<T>()
         {
-            return roots.ToList().SelectMany(root => Subtree(root, inactive)).SelectMany(go => go.components.OfType<T>());
+            return roots.ToList().SelectMany(Subtree).SelectMany(go => go.components.OfType<T>());
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)

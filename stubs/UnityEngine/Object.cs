@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum FindObjectsInactive { Exclude, Include }
+    public enum FindObjectsInactive { Exclude }
     public enum FindObjectsSortMode { None }
 
     public class Object
@@ -111,10 +111,10 @@ namespace UnityEngine
 
         public static T FindFirstObjectByType<T>() where T : Object => Engine.Live<T>().FirstOrDefault();
 
-        /// <summary>Live scene objects in hierarchy order; prefabs are not in the scene.</summary>
+        /// <summary>Live, shown scene objects in hierarchy order; prefabs are not in the scene.</summary>
         public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object
         {
-            return Engine.Live<T>(findObjectsInactive == FindObjectsInactive.Include).ToArray();
+            return Engine.Live<T>().ToArray();
         }
     }
 
@@ -174,7 +174,7 @@ namespace UnityEngine
         /// <summary>Self first, then depth first, active objects only.</summary>
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
-        public T[] GetComponentsInChildren<T>() => Engine.Subtree(this, false).SelectMany(go => go.components.OfType<T>()).ToArray();
+        public T[] GetComponentsInChildren<T>() => Engine.Subtree(this).SelectMany(go => go.components.OfType<T>()).ToArray();
 
         /// <summary>Self first, then each parent, active objects only.</summary>
         public T GetComponentInParent<T>()
