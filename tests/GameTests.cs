@@ -162,6 +162,13 @@ namespace Tests
             Assert.Contains("sound second music", screen);
             Assert.Contains("Canvas/MrChub: trigger trumpChub", screen);
             Assert.Contains("Executors/Portrait: picture", screen);
+
+            card = Play.Hand()[0];
+            card.choice.chanceToSucceed = 1f;
+            card.choice.executorsOnSucceed = executors;
+            Assert.Contains("sound second music", host.Run("pick 1"));
+            var music = UnityEngine.Object.FindObjectsByType<AudioSource>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).Where(source => source.loop && source.isPlaying);
+            Assert.Single(music);
         }
 
         [Fact]

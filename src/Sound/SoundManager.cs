@@ -54,8 +54,7 @@ namespace Sound
         {
             if(mainMusicObject != null)
                 Destroy(mainMusicObject);
-            // The secondary track is not saved to mainMusicObject, so a later call cannot stop it.
-            PlayAudioClip(secMusicClip,1,true);
+            mainMusicObject = PlayAudioClip(secMusicClip,1,true);
         }
 
         private void OnWealthUpdated(object sender, GameManager.OnStatUpdatedEventArgs onStatUpdatedEventArgs)
