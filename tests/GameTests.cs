@@ -153,20 +153,21 @@ namespace Tests
         {
             var host = Play.Game();
             var executors = UnityEngine.Object.FindObjectsByType<ChoiceExecutor>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).ToList();
-            var card = Play.Hand()[0];
-            card.choice.chanceToSucceed = 1f;
-            card.choice.executorsOnSucceed = executors;
+            string PickWithEveryExecutor()
+            {
+                var card = Play.Hand()[0];
+                card.choice.chanceToSucceed = 1f;
+                card.choice.executorsOnSucceed = executors;
+                return host.Run("pick 1");
+            }
 
-            var screen = host.Run("pick 1");
+            var screen = PickWithEveryExecutor();
             Assert.Contains("Canvas/Wives: Wives: 1", screen);
             Assert.Contains("sound second music", screen);
             Assert.Contains("Canvas/MrChub: trigger trumpChub", screen);
             Assert.Contains("Executors/Portrait: picture", screen);
 
-            card = Play.Hand()[0];
-            card.choice.chanceToSucceed = 1f;
-            card.choice.executorsOnSucceed = executors;
-            Assert.Contains("sound second music", host.Run("pick 1"));
+            Assert.Contains("sound second music", PickWithEveryExecutor());
             var music = UnityEngine.Object.FindObjectsByType<AudioSource>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).Where(source => source.loop && source.isPlaying);
             Assert.Single(music);
         }

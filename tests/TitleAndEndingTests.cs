@@ -1,7 +1,6 @@
 using Core;
 using Example;
 using Sound;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
