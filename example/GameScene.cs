@@ -105,7 +105,7 @@ namespace Example
             camera.Add<CinemachineBasicMultiChannelPerlin>();
             camera.Add<CinemachineShake>();
             camera.Add<CustomCamHandheldEffect>(("minX", -0.5f), ("maxX", 0.5f), ("minY", -0.5f), ("maxY", 0.5f),
-                ("lerpSpeed", 0.05f), ("frequency", 1f));
+                ("lerpSpeed", 1.5f), ("frequency", 1f));
 
             var confetti = Node("Confetti");
             confetti.Add<SpriteRenderer>();

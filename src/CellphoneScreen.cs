@@ -22,14 +22,14 @@ public class CellphoneScreen : MonoBehaviour
     }
 
     /// <summary>
-    /// Each morale update starts its own flash; overlapping flashes end at the first one's 0.25 s
+    /// Each morale update starts its own flash; overlapping flashes end at the first one's flashTime
     /// mark.
     /// </summary>
     private IEnumerator CoolDown()
     {
         lightOBJ.SetActive(true);
         spriteRenderer.color = Color.white;
-        yield return new WaitForSeconds(.25f);
+        yield return new WaitForSeconds(flashTime);
         spriteRenderer.color = Color.black;
         lightOBJ.SetActive(false);
     }

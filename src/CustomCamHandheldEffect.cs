@@ -41,8 +41,8 @@ public class CustomCamHandheldEffect : MonoBehaviour
             RefreshRandomPoint();
         }
 
-        _cinemachineBasicMultiChannelPerlin.PivotOffset.x = Mathf.Lerp(_cinemachineBasicMultiChannelPerlin.PivotOffset.x, rndX, lerpSpeed);
-        _cinemachineBasicMultiChannelPerlin.PivotOffset.y = Mathf.Lerp(_cinemachineBasicMultiChannelPerlin.PivotOffset.y, rndY, lerpSpeed);
+        _cinemachineBasicMultiChannelPerlin.PivotOffset.x = Mathf.Lerp(_cinemachineBasicMultiChannelPerlin.PivotOffset.x, rndX, lerpSpeed * Time.deltaTime);
+        _cinemachineBasicMultiChannelPerlin.PivotOffset.y = Mathf.Lerp(_cinemachineBasicMultiChannelPerlin.PivotOffset.y, rndY, lerpSpeed * Time.deltaTime);
     }
     
     /// <summary>

@@ -193,7 +193,7 @@ namespace Tests
             var before = noise.PivotOffset.x;
             host.Pass(Host.FrameStep);
             var target = Play.Get<float>(handheld, "rndX");
-            Assert.Equal(before + (target - before) * lerpSpeed, noise.PivotOffset.x, 4);
+            Assert.Equal(before + (target - before) * lerpSpeed * Host.FrameStep, noise.PivotOffset.x, 4);
         }
 
         [Theory]
@@ -206,6 +206,14 @@ namespace Tests
             GameManager.GameManagerInstance._privateSectorStats[Sector.Health] = health;
             GameManager.GameManagerInstance.Wealth = wealth;
             Assert.Contains($"== scene {ending} loaded ==", host.Pass(0.1f));
+        }
+
+        [Fact]
+        public void IncomeCrossingALimitLoadsItsEnding()
+        {
+            var host = Play.Game();
+            GameManager.GameManagerInstance.WealthPerSecond = 1000000;
+            Assert.Contains("== scene HeroEnding loaded ==", host.Pass(3.1f));
         }
     }
 }

@@ -132,10 +132,11 @@ namespace Core
             while (true)
             {
                 var previousWealth = wealth;
-                // Adds one interval's worth (rate times seconds) at once, then waits. This writes
-                // the field directly, so CheckWin is not run by per-second income.
+                // Adds one interval's worth (rate times seconds) at once, checks the limits, then
+                // waits.
                 this.wealth += this.updateHelathPerSIntverall * this._wealthPerSecond;
                 InvokeOnWealthUpdated(this.wealth, previousWealth, true);
+                CheckWin();
 
                 yield return new WaitForSeconds(this.updateHelathPerSIntverall);
 
@@ -287,6 +288,11 @@ namespace Core
                 // Removes only this component, not the game object.
                 Destroy(this);
             }
+        }
+
+        private void OnDestroy()
+        {
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded -= SceneLoaded;
         }
 
         private void SceneLoaded(UnityEngine.SceneManagement.Scene arg0, UnityEngine.SceneManagement.LoadSceneMode arg1)

@@ -122,7 +122,7 @@ namespace Core
 
             // successChanceYes of 1 always succeeds; 0 always fails, since Range can return
             // exactly 0.
-            if (randomPercentage < successChanceYes)
+            if (randomPercentage < successChanceYes || successChanceYes >= 1f)
             {
                 //Success state
                 CompleteEventOkaySuccessState();
@@ -171,10 +171,6 @@ namespace Core
 
         private void CompleteEventDeclinedState()
         {
-            _manager.uiManager.ShowToast(
-                WealthUtils.ReplaceWealthString(this.declineMsgTitle, this.wealthToRemoveOnDecline),
-                UIManager.DialogueType.Info);
-
             var wealthToChange = 0f;
             if (shouldUseDeclinePercent)
             {
@@ -191,6 +187,10 @@ namespace Core
             {
                 wealthToChange -= wealthToRemoveOnDecline;
             }
+
+            _manager.uiManager.ShowToast(
+                WealthUtils.ReplaceWealthString(this.declineMsgTitle, -wealthToChange),
+                UIManager.DialogueType.Info);
 
             _manager.Wealth += wealthToChange;
             _manager.RunSectorEffects(this.sectorEffectsOnDecline);
