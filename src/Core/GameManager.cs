@@ -295,7 +295,7 @@ namespace Core
             UnityEngine.SceneManagement.SceneManager.sceneLoaded -= SceneLoaded;
         }
 
-        private void SceneLoaded(UnityEngine.SceneManagement.Scene arg0, UnityEngine.SceneManagement.LoadSceneMode arg1)
+        private void SceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
         {
             if (this.uiManager == null)
             {

@@ -74,25 +74,25 @@ namespace Sound
         private GameObject PlayAudioClip(AudioClip clip, float volume = 1f,bool loop = false)
         {
             // Placed under this object's parent, not under the manager itself.
-            var audioSource = Instantiate(audioSourcePrefab, transform.parent);
-            var audioS = audioSource.GetComponent<AudioSource>();
-            audioS.clip = clip;
-            audioS.Play();
-            audioS.volume = volume;
-            audioS.loop = loop;
+            var audioSourceObject = Instantiate(audioSourcePrefab, transform.parent);
+            var audioSource = audioSourceObject.GetComponent<AudioSource>();
+            audioSource.clip = clip;
+            audioSource.Play();
+            audioSource.volume = volume;
+            audioSource.loop = loop;
             
             // One-shots are destroyed once the clip length has passed, measured in scaled time.
-            if(!loop) Destroy(audioSource,clip.length);
+            if(!loop) Destroy(audioSourceObject,clip.length);
             
             if (loop)
             {
                 // Unparented because DontDestroyOnLoad only works on root objects; looping music
                 // survives scene loads until the next Start clears it.
-                audioSource.transform.parent = null;
-                DontDestroyOnLoad(audioSource.gameObject);
+                audioSourceObject.transform.parent = null;
+                DontDestroyOnLoad(audioSourceObject.gameObject);
             }
 
-            return audioSource;
+            return audioSourceObject;
         }
     }
 }
