@@ -151,8 +151,8 @@ namespace Core
             PartiallyClearChoices();
 
             // Fallback ignores all three filters, so a duplicate of a card in hand or a locked
-            // card can appear here. Range with int bounds already excludes choices.Count.
-            var rndCard = choices[Mathf.FloorToInt(UnityEngine.Random.Range(0, choices.Count))];
+            // card can appear here. Range with int bounds excludes choices.Count.
+            var rndCard = choices[UnityEngine.Random.Range(0, choices.Count)];
             this._previousChoices.Add(rndCard);
 
             return rndCard;

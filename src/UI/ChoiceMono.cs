@@ -126,13 +126,7 @@ namespace UI
             // and 0 always loses.
             var randomValue = UnityEngine.Random.Range(0f, 1f);
             
-            var eventArgs = RunEffect(randomValue < choice.chanceToSucceed);
-            
-            
-            
-                
-                
-            return eventArgs;
+            return RunEffect(randomValue < choice.chanceToSucceed);
         }
 
         public void DestroyCard()
