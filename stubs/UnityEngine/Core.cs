@@ -33,7 +33,6 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0f, 1f);
         public static float Clamp(float value, float min, float max) => Math.Min(Math.Max(value, min), max);
         public static float Abs(float f) => Math.Abs(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
     }
 
     public struct Color
